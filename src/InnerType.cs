@@ -1,0 +1,21 @@
+using System;
+
+namespace TurboNet
+{
+   /// <summary>
+   /// Wraps a Type in a settable holder.
+   /// </summary>
+   public class InnerType
+   {
+      public Type Tp
+      {
+         get;
+         set;
+      }
+
+      public InnerType(Type aType)
+      {
+         Tp = aType;
+      }
+   }
+}
