@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Xunit;
+
+namespace TurboNet.Tests
+{
+   public class SessionTests
+   {
+      private static Type Find(Session session, string name, Assembly assembly = null)
+      {
+         return session.FindType(ParsedTypeOrMethodName.Parse(name), assembly);
+      }
+
+      [Fact]
+      public void FindTypeResolvesKeywordsUsingsAndClosedGenerics()
+      {
+         var session = new Session();
+         Assert.Equal(typeof(int), Find(session, "int"));
+         Assert.Throws<Exception>(() => Find(session, "StringBuilder"));
+
+         session.Usings.Add("System.Text");
+         session.Usings.Add("System.Collections.Generic");
+         Assert.Equal(typeof(StringBuilder), Find(session, "StringBuilder"));
+         Assert.Equal(typeof(Dictionary<string, List<int>>), Find(session, "Dictionary<string,List<int>>"));
+      }
+
+      [Fact]
+      public void FindTypeNamesTheMissingGenericArgument()
+      {
+         var session = new Session();
+         session.Usings.Add("System.Collections.Generic");
+
+         var error = Assert.Throws<Exception>(() => Find(session, "List<Nope>"));
+         Assert.Contains("'Nope'", error.Message);
+      }
+
+      [Fact]
+      public void FindMembersReturnsOverloadsPropertiesAndClosedGenericMethods()
+      {
+         var session = new Session();
+
+         Assert.Equal(typeof(Math).GetMethods().Count(x => x.Name == "Max"),
+                      session.FindMembers(ParsedTypeOrMethodName.Parse("Max"), typeof(Math)).Count());
+         Assert.IsAssignableFrom<PropertyInfo>(
+            Assert.Single(session.FindMembers(ParsedTypeOrMethodName.Parse("Length"), typeof(string))));
+         Assert.Empty(session.FindMembers(ParsedTypeOrMethodName.Parse("Empty"), typeof(Enumerable)));
+
+         var empty = (MethodInfo)Assert.Single(session.FindMembers(ParsedTypeOrMethodName.Parse("Empty<int>"),
+                                                                   typeof(Enumerable)));
+         Assert.Empty((IEnumerable<int>)empty.Invoke(null, null));
+      }
+   }
+}
