@@ -70,9 +70,9 @@ namespace TurboNet
          {
             foreach (var className in typesToCheck)
             {
-               // This overload throws when the name is missing and ignores case, so a failed
-               // lookup throws here rather than falling through to later usings.
-               type = assembly.GetType(className, true, true);
+               // This overload returns null when the name is missing and ignores case, so a failed
+               // lookup falls through to later usings.
+               type = assembly.GetType(className, false, true);
 
                if (type != null)
                {
@@ -86,7 +86,7 @@ namespace TurboNet
             // Run it for names dig into generic types
             foreach (var generic in name.GenericParams)
             {
-               FindType(generic, assembly);
+               FindType(generic);
             }
 
             throw new Exception($"Can not find type '{name.GetFullName()}'");

@@ -38,6 +38,18 @@ namespace TurboNet.Tests
       }
 
       [Fact]
+      public void FindTypeInAGivenAssemblyTriesTheUsings()
+      {
+         var session  = new Session();
+         var assembly = typeof(Session).Assembly;
+         session.Usings.Add("TurboNet");
+
+         Assert.Equal(typeof(Storage<string>), Find(session, "Storage<string>", assembly));
+         var error = Assert.Throws<Exception>(() => Find(session, "Nowhere<System.Int64>", assembly));
+         Assert.Contains("'Nowhere<System.Int64>'", error.Message);
+      }
+
+      [Fact]
       public void FindMembersReturnsOverloadsPropertiesAndClosedGenericMethods()
       {
          var session = new Session();
