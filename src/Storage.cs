@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Threading;
 
 namespace TurboNet
 {
@@ -25,13 +26,14 @@ namespace TurboNet
       public int Add(T obj)
       {
          // Retries with the next id until the add succeeds.
+         int id;
          do
          {
             // We might have to do this a few times if there are async additions in play.
-         } while (!_objects.TryAdd(++currentID, obj));
+         } while (!_objects.TryAdd(id = Interlocked.Increment(ref currentID), obj));
 
-         // Returns the shared counter, which another thread may have moved since the add.
-         return currentID;
+         // Returns the id the object was stored under, not the shared counter.
+         return id;
       }
 
       public bool Remove(int id)

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace TurboNet.Tests
@@ -18,6 +20,35 @@ namespace TurboNet.Tests
          Assert.Null(storage[2]);
          Assert.False(storage.Remove(2));
          Assert.Equal(3, storage.Add("c"));
+      }
+
+      [Fact]
+      public void AddsFromSeveralThreadsGetDistinctIdsForTheirOwnObjects()
+      {
+         var storage = new Storage<int>();
+         var ids     = new int[100000];
+         var start   = new Barrier(4);
+         var threads = Enumerable.Range(0, 4)
+                                 .Select(t => new Thread(() =>
+                                                         {
+                                                            start.SignalAndWait();
+                                                            for (int i = t; i < ids.Length; i += 4)
+                                                            {
+                                                               ids[i] = storage.Add(i);
+                                                            }
+                                                         }))
+                                 .ToArray();
+         foreach (var thread in threads)
+         {
+            thread.Start();
+         }
+         foreach (var thread in threads)
+         {
+            thread.Join();
+         }
+
+         Assert.Equal(ids.Length, ids.Distinct().Count());
+         Assert.All(Enumerable.Range(0, ids.Length), i => Assert.Equal(i, storage[ids[i]]));
       }
    }
 }
