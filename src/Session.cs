@@ -70,9 +70,9 @@ namespace TurboNet
          {
             foreach (var className in typesToCheck)
             {
-               // This overload returns null when the name is missing and ignores case, so a failed
-               // lookup falls through to later usings.
-               type = assembly.GetType(className, false, true);
+               // This overload returns null when the name is missing and matches case exactly, so a
+               // failed lookup falls through to later usings.
+               type = assembly.GetType(className, false, false);
 
                if (type != null)
                {

@@ -47,6 +47,11 @@ namespace TurboNet.Tests
          Assert.Equal(typeof(Storage<string>), Find(session, "Storage<string>", assembly));
          var error = Assert.Throws<Exception>(() => Find(session, "Nowhere<System.Int64>", assembly));
          Assert.Contains("'Nowhere<System.Int64>'", error.Message);
+
+         // Names are matched by exact case, so a type that differs only in case does not win.
+         session.Usings.Insert(0, "TurboNet.Tests.Shouting");
+         session.Usings.Add("TurboNet.Tests.Plain");
+         Assert.Equal(typeof(Plain.Widget), Find(session, "Widget", typeof(SessionTests).Assembly));
       }
 
       [Fact]
@@ -64,5 +69,19 @@ namespace TurboNet.Tests
                                                                    typeof(Enumerable)));
          Assert.Empty((IEnumerable<int>)empty.Invoke(null, null));
       }
+   }
+}
+
+namespace TurboNet.Tests.Shouting
+{
+   public class WIDGET
+   {
+   }
+}
+
+namespace TurboNet.Tests.Plain
+{
+   public class Widget
+   {
    }
 }
