@@ -71,9 +71,9 @@ namespace TurboNet
          return new ParsedTypeOrMethodName(cleanedName, genericsList);
       }
 
-      private ParsedTypeOrMethodName(string classNme, List<ParsedTypeOrMethodName> genericParams)
+      private ParsedTypeOrMethodName(string className, List<ParsedTypeOrMethodName> genericParams)
       {
-         ClassName     = classNme;
+         ClassName     = className;
          GenericParams = genericParams;
       }
 
