@@ -10,8 +10,8 @@ namespace TurboNet
 
       /// <summary>
       ///    Parses a type or a method name to extract the classname of the type or method on which to perform the query and generic
-      ///    parameters the type/method should receive. For example in order to request method `Bake` of classname `System.Linq.Enumerable` with
-      ///    generic parameters `Int` and `Int` the  straring should be `System.Linq.Enumerable.Bake<System.Int32,System.Int32>` and examples may include
+      ///    parameters the type/method should receive. For example in order to request method `Select` of classname `System.Linq.Enumerable` with
+      ///    generic parameters `Int` and `Int` the string should be `System.Linq.Enumerable.Select<System.Int32,System.Int32>` and examples may include
       ///    nested types `This.Does.Not.SeemToExist<This.Too,Really? What nonsense>` or `There<Are<Four<Levels<Of<Generics>>>>>`
       /// </summary>
       /// <param name="className">Raw text description of the type or method along with its generic parameters</param>
@@ -79,7 +79,7 @@ namespace TurboNet
 
       /// <summary>
       /// Rebuilds the name recursively with no spaces, e.g.
-      /// "Enumerable.Bake&lt;System.Int32,System.Int32&gt;".
+      /// "Enumerable.Select&lt;System.Int32,System.Int32&gt;".
       /// </summary>
       public string GetFullName()
       {
