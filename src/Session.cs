@@ -83,7 +83,7 @@ namespace TurboNet
 
          if (type == null)
          {
-            // Run it for names dig into generic types
+            // Resolve the generic arguments first, so that a missing one is named in the error.
             foreach (var generic in name.GenericParams)
             {
                FindType(generic);
