@@ -110,7 +110,6 @@ namespace TurboNet
             return type.GetMembers(BindingFlags.Instance  |
                                    BindingFlags.Static    |
                                    BindingFlags.Public    |
-                                   BindingFlags.Instance  |
                                    BindingFlags.GetField  |
                                    BindingFlags.GetProperty)
                        .Where(x => x.Name == name.ClassName && !(x is MethodInfo methodInfo && methodInfo.ContainsGenericParameters));
